@@ -92,6 +92,7 @@ public class horseScript : MonoBehaviour {
 		stopBackLegs = false;
 		
 		controllState = ControllState.MANUAL;
+		motor.desiredMovementDirection = Vector3.zero;
 		
 		
 		m_HorseAudioSource.clip = m_HorseOnBackLegsClip;
@@ -168,14 +169,13 @@ public class horseScript : MonoBehaviour {
 			case Phase.PHASE_8:
 				phase = Phase.PHASE_9;
 				StartCoroutine(onBackLegs());
-				break;
+				return;
 			case Phase.PHASE_9:
 				transform.position = targetPosition;
 				break;
 		}
 		
-		// Any call switches to MOTOR, including PHASE_8, but onBackLegs then sets MANUAL again
-		// when its coroutine first runs.
+		// Any call but PHASE_8 switches to MOTOR; PHASE_8 keeps the MANUAL that onBackLegs sets.
 		controllState = ControllState.MOTOR;
 	}
 	
@@ -187,6 +187,7 @@ public class horseScript : MonoBehaviour {
 			case Phase.NONE:
 				
 				stopBackLegs = true;
+				controllState = ControllState.MOTOR;
 				
 				targetPosition.Set(m_distance, m_y, 0);
 				

@@ -91,6 +91,13 @@ public class JobTests
 			"cowboy: sound jump on starts", "horse: crossfades to run", "cowboy lighter flame: emission on",
 			"cowboy: sound smoking starts looping", "GUI: button smoke_off " + Button + " appears");
 		Assert.EndsWith("horse: crossfades to stay", lines.FindLast(l => l.Contains(" horse: ")));
+		int rear = lines.FindIndex(l => l.Contains("horse: crossfades to on back legs"));
+		Assert.DoesNotContain(lines.GetRange(rear, InOrder(lines, "cowboy: starts riding") - rear), l => l.Contains("sound horse run"));
+
+		// A tap while the horse rears still takes him home.
+		lines = Run("found cowboy;wait 2;tap 1780 140;wait 25;tap 1780 140;wait 15");
+		InOrder(lines, "26.40 horse: crossfades to on back legs", "27.07 horse: crossfades to run",
+			"cowboy: crossfades to jump on the package", "GUI: button smoke_off " + Button + " appears");
 	}
 
 	[Fact]

@@ -116,8 +116,8 @@ public class eagleScript : CigObjectInterface {
 		m_womanAudioSource.loop = false;
 		m_womanAudioSource.Play();
 
-		// GUI returns 3.7 s after the eagle call, yet the looping eagle sound starts 3 s later; a
-		// press in that gap lets this coroutine still switch the audio afterwards.
+		// GUI returns 3.7 s after the eagle call and the looping eagle sound 3 s later, unless a
+		// press in that gap has already started the return to smoking.
 		yield return new WaitForSeconds(3.7f);
 		
 		showGUI = true;
@@ -125,9 +125,11 @@ public class eagleScript : CigObjectInterface {
 
 		yield return new WaitForSeconds(3.0f);
 		
-		m_womanAudioSource.clip = m_LoopEagleClip;
-		m_womanAudioSource.loop = true;
-		m_womanAudioSource.Play();
+		if(showGUI) {
+			m_womanAudioSource.clip = m_LoopEagleClip;
+			m_womanAudioSource.loop = true;
+			m_womanAudioSource.Play();
+		}
 		
 	}
 

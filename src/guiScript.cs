@@ -35,12 +35,12 @@ public class guiScript : MonoBehaviour {
 		// The button is hidden while the character reports ShowGUI false, so sequences cannot be
 		// interrupted.
 		if(m_cowboyScript != null && m_cowboyScript.ShowGUI()) {
-			// Sizes scale to the shorter screen side at 960 px; on 1920x1080, k = 1.125, giving a
+			// Sizes scale to the shorter screen side at 960 px; on 1920x1080, scale = 1.125, giving a
 			// 168.75 px button 56.25 px from the top-right corner.
-			float k = Mathf.Min(Screen.height, Screen.width) /960f;
-			float f = 150f*k;
-			float g = 50f*k;
-			if(GUI.Button(new Rect(Screen.width - g - f, g, f, f), m_smokeIcon, GUIStyle.none)){
+			float scale = Mathf.Min(Screen.height, Screen.width) /960f;
+			float buttonSize = 150f*scale;
+			float margin = 50f*scale;
+			if(GUI.Button(new Rect(Screen.width - margin - buttonSize, margin, buttonSize, buttonSize), m_smokeIcon, GUIStyle.none)){
 				// Button state is held only by which icon is shown; isOn compares textures.
 				if(isOn()) {
 					m_smokeIcon = m_smokeIconOff;

@@ -323,9 +323,7 @@ public class horseScript : MonoBehaviour {
 					m_HorseAudioSource.Play();
 				}
 				
-				Vector3 dd = targetPosition - transform.position;
-				dd.Normalize();
-				transform.position += dd*0.3f;
+				transform.position += direction.normalized*0.3f;
 				
 				if(direction.magnitude <= 0.65f) {
 					horseState = HorseState.READY_FOR_RIDE;
@@ -380,8 +378,6 @@ public class horseScript : MonoBehaviour {
 				}
 			}
 			
-			Vector3 position = transform.position;
-			position.y = m_y;
 			Vector3 direction = targetPosition - transform.position;
 			motor.desiredFacingDirection = direction.normalized;
 			motor.desiredMovementDirection = Vector3.forward;
